@@ -1,0 +1,4 @@
+public interface IUse
+{
+    void Use();
+}
