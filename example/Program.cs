@@ -33,7 +33,7 @@ public static class Program
         ItemCollector sceneManager = sceneManagerObject.AddComponent<ItemCollector>();
         sceneManager.isSceenManager = true;
         sceneManager.cycle = sceneManagerObject.AddComponent<TimeCycle>();
-        Editor.SetField(sceneManager.cycle, "sun", sun);
+        Editor.SetFields(sceneManager.cycle, ("sun", sun));
 
         GameObject player = Make("Player", new Vector3(0f, 1f, 0f), "Player");
         player.AddComponent<Camera>();
@@ -41,75 +41,56 @@ public static class Program
         Interact interact = player.AddComponent<Interact>();
         interact.player = player;
         Inventory inventory = player.AddComponent<Inventory>();
-        Editor.SetField(inventory, "interact", interact);
-        Editor.SetField(inventory, "sceneManager", sceneManager);
+        Editor.SetFields(inventory, ("interact", interact), ("sceneManager", sceneManager));
         Warm warm = player.AddComponent<Warm>();
         Stamina stamina = player.AddComponent<Stamina>();
         PlayerMovement movement = player.AddComponent<PlayerMovement>();
-        Editor.SetField(movement, "stamina", stamina);
+        Editor.SetFields(movement, ("stamina", stamina));
 
         GameObject hintText = Make("HintText", Vector3.zero);
         HintDisplay hintDisplay = hintText.AddComponent<HintDisplay>();
-        Editor.SetField(hintDisplay, "hintText", hintText.AddComponent<TextMeshProUGUI>());
+        Editor.SetFields(hintDisplay, ("hintText", hintText.AddComponent<TextMeshProUGUI>()));
         hintText.SetActive(false);
         GameObject sleepScreen = Make("SleepScreen", Vector3.zero);
         sleepScreen.SetActive(false);
 
         // Every interactable stands within the player's reach, on a ring around where the player starts.
-        GameObject campfireObject = Interactable(Make("Campfire", Ring(0f), "Campfire"));
-        sceneManager.campfire = campfireObject;
-        SphereCollider warmingArea = campfireObject.AddComponent<SphereCollider>();
-        warmingArea.isTrigger = true;
-        Campfire campfire = campfireObject.AddComponent<Campfire>();
-        Wire(campfire, ("campfireObject", campfireObject), ("interact", interact), ("inventory", inventory), ("playerWarm", warm), ("hintDisplay", hintDisplay));
-
-        ItemClass[] wood = { Item(Make("Wood1", Ring(120f)), "Wood"), Item(Make("Wood2", Ring(150f)), "Wood") };
-        foreach (ItemClass log in wood)
+        sceneManager.campfire = Interactable(Make("Campfire", Ring(0f), "Campfire"));
+        sceneManager.campfire.AddComponent<SphereCollider>().isTrigger = true;
+        Campfire campfire = sceneManager.campfire.AddComponent<Campfire>();
+        Editor.SetFields(campfire, ("campfireObject", campfire.gameObject), ("interact", interact), ("inventory", inventory), ("playerWarm", warm), ("hintDisplay", hintDisplay));
+        foreach (string name in new[] { "Wood1", "Wood2" })
         {
-            Fuel fuel = log.gameObject.AddComponent<Fuel>();
+            campfire.fuelType = Item(Make(name, Ring(name == "Wood1" ? 120f : 150f)), "Wood", sceneManager);
+            Fuel fuel = campfire.fuelType.gameObject.AddComponent<Fuel>();
             fuel.ammount = 5000f;
             fuel.radiusBoost = 2f;
             fuel.boostTime = 30f;
-            Collected(log, sceneManager);
-        }
-        campfire.fuelType = wood[0];
-
-        ItemClass[] beans = { Item(Make("Beans1", Ring(180f)), "Beans"), Item(Make("Beans2", Ring(210f)), "Beans") };
-        foreach (ItemClass bean in beans)
-        {
-            Collected(bean, sceneManager);
         }
 
         GameObject coffePrefab = Editor.MakePrefab("Coffe");
-        Item(coffePrefab, "Coffe");
-        Coffe coffe = coffePrefab.AddComponent<Coffe>();
-        Wire(coffe, ("playerMovement", movement), ("stamina", stamina), ("warm", warm), ("inventory", inventory), ("impulseSound", Sound(coffePrefab, "coffee-sip")));
-
-        GameObject machineObject = Interactable(Make("CoffeMachine", Ring(60f)));
-        CoffeMachine machine = machineObject.AddComponent<CoffeMachine>();
+        Item(coffePrefab, "Coffe", null);
+        Editor.SetFields(coffePrefab.AddComponent<Coffe>(), ("playerMovement", movement), ("stamina", stamina), ("warm", warm), ("inventory", inventory), ("impulseSound", Sound(coffePrefab, "coffee-sip")));
+        CoffeMachine machine = Interactable(Make("CoffeMachine", Ring(60f))).AddComponent<CoffeMachine>();
         machine.coffeSpawnPoint = Make("CoffeSpawnPoint", Ring(90f));
         machine.coffePrefab = coffePrefab;
-        machine.requiredItem = beans[0];
+        machine.requiredItem = Item(Make("Beans1", Ring(180f)), "Beans", sceneManager);
+        Item(Make("Beans2", Ring(210f)), "Beans", sceneManager);
         machine.requiredItemQuantity = 2;
-        Wire(machine, ("inventory", inventory), ("interact", interact), ("impulseSound", Sound(machineObject, "coffee-machine")));
+        Editor.SetFields(machine, ("inventory", inventory), ("interact", interact), ("impulseSound", Sound(machine.gameObject, "coffee-machine")));
 
-        ItemClass lighterItem = Item(Make("Lighter", Ring(240f)), "Lighter");
-        Collected(lighterItem, sceneManager);
-        Lighter lighter = lighterItem.gameObject.AddComponent<Lighter>();
-        lighter.lighterRenderer = lighterItem.GetComponent<Renderer>();
-        Wire(lighter, ("interact", interact), ("hintDisplay", hintDisplay));
+        Lighter lighter = Item(Make("Lighter", Ring(240f)), "Lighter", sceneManager).gameObject.AddComponent<Lighter>();
+        lighter.lighterRenderer = lighter.GetComponent<Renderer>();
+        Editor.SetFields(lighter, ("interact", interact), ("hintDisplay", hintDisplay));
 
-        GameObject backpackObject = Interactable(Make("Backpack", Ring(270f)));
-        backpackObject.AddComponent<Renderer>();
-        Backpack backpack = backpackObject.AddComponent<Backpack>();
+        Backpack backpack = Interactable(Make("Backpack", Ring(270f))).AddComponent<Backpack>();
         backpack.backpackSlots = 4;
         backpack.backpackCapacity = 10f;
-        Wire(backpack, ("inventory", inventory), ("interact", interact));
+        Editor.SetFields(backpack, ("inventory", inventory), ("interact", interact));
 
-        GameObject forest = Make("Forest", new Vector3(40f, 0f, 0f));
-        TreeSpawner spawner = forest.AddComponent<TreeSpawner>();
+        TreeSpawner spawner = Make("Forest", new Vector3(40f, 0f, 0f)).AddComponent<TreeSpawner>();
         spawner.treePrefab = Editor.MakePrefab("Tree");
-        spawner.parent = forest.transform;
+        spawner.parent = spawner.transform;
 
         // Last, so that it loads the save after the items have registered with the scene manager.
         Tent tent = Interactable(Make("Tent", Ring(30f))).AddComponent<Tent>();
@@ -117,7 +98,7 @@ public static class Program
         tent.eventChance = 10f;
         tent.player = player;
         tent.scenemanager = sceneManagerObject;
-        Wire(tent, ("cycle", sceneManager.cycle), ("whileSleepUi", sleepScreen));
+        Editor.SetFields(tent, ("cycle", sceneManager.cycle), ("whileSleepUi", sleepScreen));
     }
 
     public static void Command(string line)
@@ -182,11 +163,9 @@ public static class Program
 
     private static string Show(object value) => value switch
     {
-        null => "none",
         UnityEngine.Object obj => obj.name,
         IEnumerable list and not string => "[" + string.Join(" ", list.Cast<object>().Select(Show)) + "]",
-        IFormattable number => number.ToString(null, CultureInfo.InvariantCulture),
-        _ => value.ToString(),
+        _ => Convert.ToString(value, CultureInfo.InvariantCulture),
     };
 
     private static GameObject Make(string name, Vector3 position, string tag = "Untagged")
@@ -207,33 +186,24 @@ public static class Program
         return obj;
     }
 
-    private static ItemClass Item(GameObject obj, string itemName)
+    private static ItemClass Item(GameObject obj, string itemName, ItemCollector sceneManager)
     {
         Interactable(obj).AddComponent<Renderer>();
         ItemClass item = obj.AddComponent<ItemClass>();
         item.itemName = itemName;
+        if (sceneManager != null)
+        {
+            ItemCollector collector = obj.AddComponent<ItemCollector>();
+            collector.willBeCollected = true;
+            Editor.SetFields(collector, ("sceeneManagerRef", sceneManager));
+        }
         return item;
-    }
-
-    private static void Collected(ItemClass item, ItemCollector sceneManager)
-    {
-        ItemCollector collector = item.gameObject.AddComponent<ItemCollector>();
-        collector.willBeCollected = true;
-        Editor.SetField(collector, "sceeneManagerRef", sceneManager);
     }
 
     private static ImpulseSound Sound(GameObject obj, string clipName)
     {
         ImpulseSound sound = obj.AddComponent<ImpulseSound>();
-        Wire(sound, ("audioSource", obj.AddComponent<AudioSource>()), ("clip", new AudioClip { name = clipName }));
+        Editor.SetFields(sound, ("audioSource", obj.AddComponent<AudioSource>()), ("clip", new AudioClip { name = clipName }));
         return sound;
-    }
-
-    private static void Wire(UnityEngine.Object target, params (string field, object value)[] references)
-    {
-        foreach ((string field, object value) in references)
-        {
-            Editor.SetField(target, field, value);
-        }
     }
 }

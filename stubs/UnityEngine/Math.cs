@@ -12,7 +12,6 @@ namespace UnityEngine
         public float magnitude => MathF.Sqrt(x * x + y * y);
         public Vector2 normalized => magnitude > 0f ? new Vector2(x / magnitude, y / magnitude) : this;
         public static Vector2 operator *(Vector2 v, float f) => new Vector2(v.x * f, v.y * f);
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y);
     }
 
     public struct Vector3

@@ -3,14 +3,14 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
 {
     public class Object
     {
-        private string objectName;
-        public virtual string name { get => objectName; set => objectName = value; }
+        public virtual string name { get; set; }
 
         // Copies the object with its components; the copy's references to the original point at the copy.
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object
@@ -23,7 +23,7 @@ namespace UnityEngine
                     copies[component] = copy.Add((Component)Activator.CreateInstance(component.GetType()));
             foreach (Component component in source.components)
                 for (Type type = component.GetType(); type != typeof(Component) && !(component is Transform); type = type.BaseType)
-                    foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    foreach (FieldInfo field in type.GetFields(PlayerLoop.Members | BindingFlags.DeclaredOnly))
                     {
                         object value = field.GetValue(component);
                         field.SetValue(copies[component], value != null && copies.TryGetValue(value, out object copied) ? copied : value);
@@ -178,15 +178,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public static Camera main
-        {
-            get
-            {
-                foreach (GameObject obj in PlayerLoop.objects)
-                    if (obj.activeSelf && obj.TryGetComponent(out Camera camera)) return camera;
-                return null;
-            }
-        }
+        public static Camera main => PlayerLoop.objects.Where(obj => obj.activeSelf).Select(obj => obj.GetComponent<Camera>()).FirstOrDefault(camera => camera != null);
 
         // From the camera through that point of a screen seen with a 60 degree vertical field of view.
         public Ray ScreenPointToRay(Vector3 point)

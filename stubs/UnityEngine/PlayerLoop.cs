@@ -19,6 +19,7 @@ namespace UnityEngine
             public double wakeAt;
         }
 
+        internal const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         public static readonly List<GameObject> objects = new List<GameObject>();
         private static readonly HashSet<Component> awoken = new HashSet<Component>(), started = new HashSet<Component>();
         private static readonly HashSet<(Collider, Collider)> inside = new HashSet<(Collider, Collider)>();
@@ -35,7 +36,6 @@ namespace UnityEngine
             routines.Clear();
         }
 
-        // One frame of dt seconds.
         public static void Run(float dt)
         {
             frame++;
@@ -108,7 +108,7 @@ namespace UnityEngine
         // Messages are found by name, private ones included, as Unity does.
         private static void Send(MonoBehaviour script, string message, params object[] arguments)
         {
-            MethodInfo method = script.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            MethodInfo method = script.GetType().GetMethod(message, PlayerLoop.Members);
             try
             {
                 method?.Invoke(script, arguments);
@@ -141,19 +141,11 @@ namespace UnityEngine
 
     public static class Editor
     {
-        // Sets a field, [SerializeField] private ones included, as the Inspector does.
-        public static void SetField(Object target, string field, object value)
+        // Sets fields by name, [SerializeField] private ones included, as the Inspector does.
+        public static void SetFields(Object target, params (string field, object value)[] fields)
         {
-            for (Type type = target.GetType(); type != null; type = type.BaseType)
-            {
-                FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (info != null)
-                {
-                    info.SetValue(target, value);
-                    return;
-                }
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
+            foreach ((string field, object value) in fields)
+                target.GetType().GetField(field, PlayerLoop.Members).SetValue(target, value);
         }
 
         // A GameObject that the scene does not hold; Instantiate copies it into the scene.
@@ -167,7 +159,7 @@ namespace UnityEngine
         public static bool Menu(GameObject target, string item)
         {
             foreach (Component component in target.components)
-                foreach (MethodInfo method in component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                foreach (MethodInfo method in component.GetType().GetMethods(PlayerLoop.Members))
                     if (method.GetCustomAttribute<ContextMenu>()?.menuItem == item)
                     {
                         method.Invoke(component, null);
