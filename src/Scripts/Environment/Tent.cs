@@ -127,7 +127,7 @@ public class Tent : MonoBehaviour, SaveCalls
                 itemCollector.worldItems = saveED.GetList<ItemClass>("items_list");
 
                 cycle.elapsedTime = saveED.GetFloat("time_timeInSec");
-                cycle.dayCount =  saveED.GetInt("time_dayCount");
+                cycle.dayCount =  saveED.GetFloat("time_dayCount");
             }
             Debug.Log("Enviroment data succesfully loaded");
         }
@@ -170,7 +170,7 @@ public class Tent : MonoBehaviour, SaveCalls
         {
             canSleep = true;
         }
-        else if (cycle.isDay == true && isSleeping)
+        else if (cycle.isDay == true && !isSleeping)
         {
             canSleep = false;
         }

@@ -64,7 +64,7 @@ public class Lighter : MonoBehaviour, IUse
                 
                 if (!hintEnabled)
                 {   
-                    hintDisplay.DisplayHint("[E]");
+                    hintDisplay.DisplayHint("[" + campfireLightKey + "]");
                     hintEnabled = true;
                 }
             }
