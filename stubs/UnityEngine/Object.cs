@@ -18,11 +18,11 @@ namespace UnityEngine
             GameObject source = original as GameObject ?? ((Component)(object)original).gameObject;
             GameObject copy = new GameObject(source.name + "(Clone)") { tag = source.tag, layer = source.layer };
             var copies = new Dictionary<object, object> { [source] = copy, [source.transform] = copy.transform };
-            foreach (Component component in source.components)
-                if (!(component is Transform))
-                    copies[component] = copy.Add((Component)Activator.CreateInstance(component.GetType()));
-            foreach (Component component in source.components)
-                for (Type type = component.GetType(); type != typeof(Component) && !(component is Transform); type = type.BaseType)
+            List<Component> parts = source.components.Where(component => !(component is Transform)).ToList();
+            foreach (Component component in parts)
+                copies[component] = copy.Add((Component)Activator.CreateInstance(component.GetType()));
+            foreach (Component component in parts)
+                for (Type type = component.GetType(); type != typeof(Component); type = type.BaseType)
                     foreach (FieldInfo field in type.GetFields(PlayerLoop.Members | BindingFlags.DeclaredOnly))
                     {
                         object value = field.GetValue(component);
