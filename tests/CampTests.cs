@@ -34,7 +34,9 @@ public class CampTests
     {
         Play("look Wood1");
         Assert.Equal(Find("Wood1"), Get<Interact>("Player").itemToInteract);
-        Play("look Forest");
+        Play("look Ground");
+        Assert.False(Get<Interact>("Player").canInteract);
+        Play("look Wood1", "look Forest");
         Assert.Null(Get<Interact>("Player").itemToInteract);
         Program.BuildCamp();
         Get<Interact>("Player").item = Find("Player");
@@ -149,14 +151,14 @@ public class CampTests
         Vector3 dayFacing = sun.transform.forward;
         Assert.True(Cycle.isDay);
         Play("wait 11");
-        Assert.Equal((false, 1f, 0.2f), (Cycle.isDay, Cycle.dayCount, sun.intensity));
+        Assert.Equal((false, 0.5f, 0.2f), (Cycle.isDay, Cycle.dayCount, sun.intensity));
         Assert.NotEqual(dayFacing, sun.transform.forward);
     }
 
     [Fact]
     public void TheTentRefusesByDayAndAtNightSleepsToTheMorning()
     {
-        Play("look Tent", "E", "wait 300", "E");
+        Play("look Tent", "E", "wait 300", "E", "E");
         Assert.Contains("You can't sleep during the day", output.ToString());
         Assert.True(Find("SleepScreen").activeSelf);
         Play("wait 3", "wait 1");
@@ -171,12 +173,12 @@ public class CampTests
     {
         Campfire.isWorking = true;
         PickUp("Wood1");
-        Play("look Tent", "S 0.2", "wait 300", "E", "wait 3");
-        (Vector3 position, float fuel) = (Find("Player").transform.position, Campfire.fuel);
+        Play("look Tent", "S 0.2", "wait 300", "E", "wait 3.1");
+        (Vector3 position, float fuel, float days) = (Find("Player").transform.position, Campfire.fuel, Cycle.dayCount);
         Program.BuildCamp();
         Play("wait 0.02");
         Assert.Equal(new[] { Get<ItemClass>("Wood1") }, Inventory.items);
-        Assert.Equal((position, fuel, true), (Find("Player").transform.position, Campfire.fuel, Campfire.isWorking));
+        Assert.Equal((position, fuel, true, days), (Find("Player").transform.position, Campfire.fuel, Campfire.isWorking, Cycle.dayCount));
         Assert.True(Warm.warm > 99f);
         Cycle.dayCount = 1.5f;
         Tent.ForceSaveData(Tent.player, Tent.scenemanager);
@@ -193,14 +195,15 @@ public class CampTests
         Tent.campfireDCalc(Tent.player, Tent.scenemanager);
         Assert.Equal(40f, Warm.warm, 3);
         Campfire.isWorking = true;
+        Campfire.fuelConsumptionRate = 2f;
         Campfire.fuel = 30f;
         Tent.campfireDCalc(Tent.player, Tent.scenemanager);
         Assert.Equal(0f, Campfire.fuel);
-        Assert.Equal(33f, Warm.warm, 3);
+        Assert.Equal(31.5f, Warm.warm, 3);
         Campfire.fuel = 500f;
         Tent.campfireDCalc(Tent.player, Tent.scenemanager);
-        Assert.Equal(400f, Campfire.fuel);
-        Assert.Equal(33f, Warm.warm, 3);
+        Assert.Equal(300f, Campfire.fuel);
+        Assert.Equal(31.5f, Warm.warm, 3);
     }
 
     [Fact]

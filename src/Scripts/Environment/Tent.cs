@@ -42,6 +42,7 @@ public class Tent : MonoBehaviour, SaveCalls
 
     public IEnumerator Sleep()
     {
+        isSleeping = true;
         whileSleepUi.SetActive(true);
         yield return new WaitForSeconds(skipTime);
         
@@ -58,8 +59,12 @@ public class Tent : MonoBehaviour, SaveCalls
         }
 
         cycle.elapsedTime = toSkipTime;
+        // The cycle counts the morning two frames on: save it with the morning
+        yield return null;
+        yield return null;
         ForceSaveData(player, scenemanager);
         whileSleepUi.SetActive(false);
+        isSleeping = false;
     }
     
     public void campfireDCalc(GameObject player, GameObject sceneManager)
@@ -72,7 +77,7 @@ public class Tent : MonoBehaviour, SaveCalls
             {
                 campfire.durability = campfire.fuel / campfire.fuelConsumptionRate;              
             
-                float timeLeft = (cycle.cycleLenght - cycle.elapsedTime) * campfire.fuelConsumptionRate;
+                float timeLeft = cycle.cycleLenght - cycle.elapsedTime;
                 if (campfire.durability < timeLeft)
                 {
                    campfire.fuel = 0f;
@@ -179,7 +184,7 @@ public class Tent : MonoBehaviour, SaveCalls
         {
             if (playerInteract.canInteract && playerInteract.itemToInteract == gameObject)
             {
-                if (Input.GetKeyDown(KeyCode.E) && canSleep == true)
+                if (Input.GetKeyDown(KeyCode.E) && canSleep == true && !isSleeping)
                 {
                     Debug.Log("Sleeping...");
                     StartCoroutine(Sleep());

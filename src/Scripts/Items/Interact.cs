@@ -45,13 +45,10 @@ public class Interact : MonoBehaviour
                 Ray ray = Camera.main.ScreenPointToRay(screenCenter);
                 RaycastHit hit;
 
-                if (Physics.Raycast(ray, out hit, interactionDistance))
+                if (Physics.Raycast(ray, out hit, interactionDistance) && hit.collider.TryGetComponent<Interact>(out Interact item) && item.canBeInteracted && item.item != null)
                 {
-                    if (hit.collider.TryGetComponent<Interact>(out Interact item) && item.canBeInteracted && item.item != null)
-                    {   
-                        this.canInteract = true;
-                        this.itemToInteract = hit.collider.gameObject;
-                    }
+                    this.canInteract = true;
+                    this.itemToInteract = hit.collider.gameObject;
                 }
                 else
                 {   

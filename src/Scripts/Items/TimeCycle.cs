@@ -23,7 +23,7 @@ public class TimeCycle : MonoBehaviour
     [SerializeField] private Light sun;
 
     
-    private bool lastDayState;
+    private bool lastDayState = true;
 
 
     private void Start()
