@@ -90,9 +90,7 @@ public class Campfire : MonoBehaviour
     
     private void OnTriggerEnter(Collider other)
     {
-        GameObject colliedObject = other.gameObject;
-
-        if (colliedObject.CompareTag("Player"))
+        if (other.CompareTag("Player"))
         {
             isPlayerInRange = true;
         }
@@ -100,9 +98,7 @@ public class Campfire : MonoBehaviour
 
     private void OnTriggerExit(Collider other)
     {
-        GameObject colliedObject = other.gameObject;
-
-        if (colliedObject.CompareTag("Player"))
+        if (other.CompareTag("Player"))
         {
             isPlayerInRange = false;
         }
