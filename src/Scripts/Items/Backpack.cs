@@ -14,7 +14,7 @@ public class Backpack : MonoBehaviour
 
     public void mountBackpack()
     {
-        inventory.backpackOnNow.Add(gameObject.GetComponent<Backpack>());
+        inventory.backpackOnNow.Add(this);
         inventory.slots += backpackSlots;
         inventory.capacity += backpackCapacity;
 
