@@ -43,7 +43,7 @@ public class CoffeMachine : MonoBehaviour
                 }
             }
          
-            if ((Input.GetKeyDown(KeyCode.E) && itemAmount >= requiredItemQuantity && !isBusy))
+            if (Input.GetKeyDown(KeyCode.E) && itemAmount >= requiredItemQuantity && !isBusy)
             {
                 isBusy = true;
 
