@@ -45,7 +45,7 @@ public class Interact : MonoBehaviour
                 Ray ray = Camera.main.ScreenPointToRay(screenCenter);
                 RaycastHit hit;
 
-                if (Physics.Raycast(ray, out hit, interactionDistance) && hit.collider.TryGetComponent<Interact>(out Interact item) && item.canBeInteracted && item.item != null)
+                if (Physics.Raycast(ray, out hit, interactionDistance) && hit.collider.TryGetComponent<Interact>(out Interact target) && target.canBeInteracted && target.item != null)
                 {
                     this.canInteract = true;
                     this.itemToInteract = hit.collider.gameObject;
