@@ -58,7 +58,7 @@ public class Coffe : MonoBehaviour, IUse
             StartCoroutine(useItem(handsColider, thisRenderer));
         }   
     }
-    public System.Collections.IEnumerator useItem(Collider c, Renderer r)
+    public System.Collections.IEnumerator useItem(Collider handsColider, Renderer thisRenderer)
     {     
         if (useTime > 0)
         {   impulseSound.PlaySound();
@@ -85,8 +85,8 @@ public class Coffe : MonoBehaviour, IUse
 
         itemClass.gameObject.SetActive(false);
 
-        c.enabled = true;
-        r.enabled = true;
+        handsColider.enabled = true;
+        thisRenderer.enabled = true;
 
         inventory.DeleteItem(itemClass);
     }
