@@ -39,9 +39,9 @@ public class TreeSpawner : MonoBehaviour
             Vector2 d = Random.insideUnitCircle;
 
             // дистрибуция с центром
-            float rr = Mathf.Pow(Random.value, clusterFactor) * radius;
+            float distance = Mathf.Pow(Random.value, clusterFactor) * radius;
 
-            Vector2 offset = d.normalized * rr;
+            Vector2 offset = d.normalized * distance;
 
             // raycast start
             Vector3 rayStart = transform.position + new Vector3(offset.x, rayHeight, offset.y);
