@@ -47,14 +47,14 @@ public class TimeCycle : MonoBehaviour
 
         float sunAngle;
 
-        float intensivityDiv = Mathf.Abs(dayIntensivity - nightIntensivity) / intensityChangeTime;
+        float intensityChangeRate = Mathf.Abs(dayIntensivity - nightIntensivity) / intensityChangeTime;
 
         lastDayState = isDay;
         if (elapsedTime < dayLenght)
         {
             isDay = true;
 
-            sun.intensity = Mathf.MoveTowards(sun.intensity, dayIntensivity, intensivityDiv * Time.deltaTime); // Sun becomes bright
+            sun.intensity = Mathf.MoveTowards(sun.intensity, dayIntensivity, intensityChangeRate * Time.deltaTime); // Sun becomes bright
 
             sunAngle = Mathf.Lerp(sunriseAngle, sunsetAngle, elapsedTime / dayLenght); // Go to sunset
         }
@@ -62,7 +62,7 @@ public class TimeCycle : MonoBehaviour
         {
             isDay = false;
 
-            sun.intensity = Mathf.MoveTowards(sun.intensity, nightIntensivity, intensivityDiv * Time.deltaTime); // Sun becomes dark
+            sun.intensity = Mathf.MoveTowards(sun.intensity, nightIntensivity, intensityChangeRate * Time.deltaTime); // Sun becomes dark
             
             sunAngle = Mathf.Lerp(sunsetAngle, sunsetAngle + (360 - sunsetAngle), (elapsedTime - dayLenght) / nightLenght); // Go to sunrise
         }
