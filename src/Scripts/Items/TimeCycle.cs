@@ -64,7 +64,7 @@ public class TimeCycle : MonoBehaviour
 
             sun.intensity = Mathf.MoveTowards(sun.intensity, nightIntensivity, intensityChangeRate * Time.deltaTime); // Sun becomes dark
             
-            sunAngle = Mathf.Lerp(sunsetAngle, sunsetAngle + (360 - sunsetAngle), (elapsedTime - dayLenght) / nightLenght); // Go to sunrise
+            sunAngle = Mathf.Lerp(sunsetAngle, 360f, (elapsedTime - dayLenght) / nightLenght); // Go to sunrise
         }
 
         sun.transform.rotation = Quaternion.Euler(sunAngle, sunYaw, 0f); // Rotate the sun
